@@ -366,7 +366,7 @@ namespace MuxCalc
         {
             if (!closeCompleted)
             {
-                FormFadeOut.Begin();
+                ((System.Windows.Media.Animation.Storyboard)Resources["FormFadeOut"]).Begin(this);
                 e.Cancel = true;
                 NotificationCenter.NotificationCenterManager.Instance.PostNotification("KeypadBecomeInvisibleNotification");
             }

@@ -103,6 +103,9 @@ namespace MuxCalc
             InsertMenu(hMenu, 5, MF_BYPOSITION | MF_SEPARATOR, 0, string.Empty); // [-]
 
             InsertMenu(hMenu, 6, MF_BYPOSITION, _AboutSysMenuID, Properties.LocalizedStrings.menuItemForAbout);
+            InsertMenu(hMenu, 7, MF_BYPOSITION, _ClearAllSysMenuID, Properties.LocalizedStrings.menuItemForClearAll);
+            InsertMenu(hMenu, 8, MF_BYPOSITION, _ResetSysMenuID, Properties.LocalizedStrings.menuItemForReset);
+            InsertMenu(hMenu, 9, MF_BYPOSITION, _InvertSysMenuID, Properties.LocalizedStrings.menuItemForInvert);
 
             var source = System.Windows.Interop.HwndSource.FromHwnd(Handle);
             source.AddHook(new System.Windows.Interop.HwndSourceHook(WndProc));
@@ -271,7 +274,7 @@ namespace MuxCalc
 
 		private void insertButton_Click(object sender, RoutedEventArgs e)
 		{
-            if (objectContainer.ObjectsCount() <= 32)
+            if (objectContainer.ObjectsCount() < 32)
             {
                 objectContainer.InsertObject(0.0, 0);
             }

@@ -387,17 +387,17 @@ namespace MuxCalc
         }
         /// <summary>
         /// Centres the keypad horizontally on wnd, 10 units below it. If its bottom would pass the
-        /// screen's device-bounds height, it goes 10 units above instead. Example: wnd Top 400 and
-        /// Height 300 put the keypad at Top 710. Its bottom at 960 passes a 768 screen, so Top
-        /// becomes 400 − 250 − 10 = 140.
+        /// screen's bottom, turned from device pixels into units, it goes 10 units above instead.
+        /// Example: wnd Top 400 and Height 300 put the keypad at Top 710. Its bottom at 960 passes
+        /// a 768 screen, so Top becomes 400 − 250 − 10 = 140.
         /// </summary>
         public void AdjustLocation(Window wnd)
         {
             var screen = WpfScreen.GetScreenFrom(this);
-            var height = screen.DeviceBounds.Bottom - screen.DeviceBounds.Top;
+            var bottom = screen.DeviceBounds.Bottom / System.Windows.Media.VisualTreeHelper.GetDpi(this).DpiScaleY;
             this.Left = wnd.Left + (wnd.Width - this.Width) / 2;
             this.Top = wnd.Top + wnd.Height + 10;
-            if (height < this.Top + this.Height)
+            if (bottom < this.Top + this.Height)
             {
                 this.Top = wnd.Top - this.Height - 10;
             }
@@ -522,12 +522,14 @@ namespace MuxCalc
         }
         new public void AddPeriodToDisplay(String aStr)
         {
-            // Reads the raw Text, not TextEx, so a period after the placeholder gives "0."; a
-            // second period is ignored.
+            // Types the current culture's decimal separator, the one Double.Parse and ToString
+            // use here. Reads the raw Text, not TextEx, so a period after the placeholder gives
+            // "0." ("0," where the separator is a comma); a second period is ignored.
+            var sep = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
             var str = String.Copy(target.Text);
-            if (str.IndexOf(".") < 0)
+            if (str.IndexOf(sep) < 0)
             {
-                str += aStr;
+                str += sep;
             }
             target.SetTextEx(str);
         }

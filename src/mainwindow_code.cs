@@ -335,7 +335,7 @@ namespace MuxCalc
 
                                     //- 通知で送る
                         			var dict = new Dictionary<string, double>();
-                        			dict.Add("val", double.Parse(tb.Text));
+                        			dict.Add("val", double.Parse(tb.Text, System.Globalization.CultureInfo.InvariantCulture));
                         						
                         			var noti = new Notification(this, dict);
                         			NotificationCenterManager.Instance.PostNotification("TableViewCellDidTouchNotification", noti);

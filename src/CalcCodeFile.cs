@@ -396,10 +396,10 @@ namespace MuxCalc
             var screen = WpfScreen.GetScreenFrom(this);
             var bottom = screen.DeviceBounds.Bottom / System.Windows.Media.VisualTreeHelper.GetDpi(this).DpiScaleY;
             this.Left = wnd.Left + (wnd.Width - this.Width) / 2;
-            this.Top = wnd.Top + wnd.Height + 10;
+            this.Top = wnd.Top + wnd.Height + Constants.kKeypadOffset;
             if (bottom < this.Top + this.Height)
             {
-                this.Top = wnd.Top - this.Height - 10;
+                this.Top = wnd.Top - this.Height - Constants.kKeypadOffset;
             }
 
             // BeginInvoke queues DelayedSaving on the dispatcher, so it runs after the current
@@ -514,7 +514,7 @@ namespace MuxCalc
         new public void AddDigitToDisplay(String aStr)
         {
             var str = String.Copy(target.TextEx());
-            if (str.Length < 12) // avoid over flow
+            if (str.Length < Constants.kMaxDigits) // avoid over flow
             {
                 str += aStr;
             }

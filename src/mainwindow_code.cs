@@ -274,7 +274,7 @@ namespace MuxCalc
 
 		private void insertButton_Click(object sender, RoutedEventArgs e)
 		{
-            if (objectContainer.ObjectsCount() < 32)
+            if (objectContainer.ObjectsCount() < Constants.kMaxCellCount)
             {
                 objectContainer.InsertObject(0.0, 0);
             }

@@ -86,38 +86,38 @@ namespace MuxCalc
                     {
                         // IndexOf finds a one-character string only if it is in the set: "7" gives
                         // 7, while "x" gives -1.
-                        if ("0123456789".IndexOf(anInputString) != -1)
+                        if (Constants.kDigits.IndexOf(anInputString) != -1)
                         {
                             calcState.OnTypedDigit(this, anInputString);
                         }
-                        else if (String.Compare(anInputString, ".") == 0)
+                        else if (String.Compare(anInputString, Constants.kPeriod) == 0)
                         {
                             calcState.OnTypedPeriod(this, anInputString);
                         }
-                        else if ("+-*/".IndexOf(anInputString) != -1)
+                        else if (Constants.kOperators.IndexOf(anInputString) != -1)
                         {
                             calcState.OnTypedOperator(this, anInputString);
                         }
-                        else if ("\r=".IndexOf(anInputString) != -1)
+                        else if (Constants.kEquals.IndexOf(anInputString) != -1)
                         {
                             // Both a carriage return and "=" evaluate; the = button's tag is "\r".
                             calcState.OnTypedEqual(this, anInputString);
                         }
-                        else if (String.Compare(anInputString, "\b") == 0)
+                        else if (String.Compare(anInputString, Constants.kDelete) == 0)
                         {
                             calcState.OnTypedDelete(this, anInputString);
                         }
-                        else if (String.Compare(anInputString, "C", true) == 0)
+                        else if (String.Compare(anInputString, Constants.kClearAll, true) == 0)
                         {
                             // Letters match case-insensitively, so "c" and "C" both clear
                             // everything.
                             calcState.OnTypedClearAll(this, anInputString);
                         }
-                        else if (String.Compare(anInputString, "I", true) == 0)
+                        else if (String.Compare(anInputString, Constants.kInvSign, true) == 0)
                         {
                             calcState.OnTypedInvertSign(this, anInputString);
                         }
-                        else if (String.Compare(anInputString, "R", true) == 0)
+                        else if (String.Compare(anInputString, Constants.kReset, true) == 0)
                         {
                             calcState.OnTypedReset(this, anInputString);
                         }
@@ -196,8 +196,7 @@ namespace MuxCalc
             Double rlt = 0;
             try
             {
-                var operators = "+-*/";
-                switch (operators.IndexOf(operatr))
+                switch (Constants.kOperators.IndexOf(operatr))
                 {
                     case 0:
                     default:
@@ -329,27 +328,27 @@ namespace MuxCalc
             //
             // https://blogs.msdn.microsoft.com/dsui/2015/01/21/c-basic-wpf-tag-property/
             //
-            this.btn0.Tag = "0123456789".Substring(0, 1);
-            this.btn1.Tag = "0123456789".Substring(1, 1);
-            this.btn2.Tag = "0123456789".Substring(2, 1);
-            this.btn3.Tag = "0123456789".Substring(3, 1);
-            this.btn4.Tag = "0123456789".Substring(4, 1);
-            this.btn5.Tag = "0123456789".Substring(5, 1);
-            this.btn6.Tag = "0123456789".Substring(6, 1);
-            this.btn7.Tag = "0123456789".Substring(7, 1);
-            this.btn8.Tag = "0123456789".Substring(8, 1);
-            this.btn9.Tag = "0123456789".Substring(9, 1);
-            this.btnPrd.Tag = ".".Substring(0, 1);
-            this.btnPls.Tag = "+-*/".Substring(0, 1);
-            this.btnMns.Tag = "+-*/".Substring(1, 1);
-            this.btnMlt.Tag = "+-*/".Substring(2, 1);
-            this.btnDiv.Tag = "+-*/".Substring(3, 1);
+            this.btn0.Tag = Constants.kDigits.Substring(0, 1);
+            this.btn1.Tag = Constants.kDigits.Substring(1, 1);
+            this.btn2.Tag = Constants.kDigits.Substring(2, 1);
+            this.btn3.Tag = Constants.kDigits.Substring(3, 1);
+            this.btn4.Tag = Constants.kDigits.Substring(4, 1);
+            this.btn5.Tag = Constants.kDigits.Substring(5, 1);
+            this.btn6.Tag = Constants.kDigits.Substring(6, 1);
+            this.btn7.Tag = Constants.kDigits.Substring(7, 1);
+            this.btn8.Tag = Constants.kDigits.Substring(8, 1);
+            this.btn9.Tag = Constants.kDigits.Substring(9, 1);
+            this.btnPrd.Tag = Constants.kPeriod.Substring(0, 1);
+            this.btnPls.Tag = Constants.kOperators.Substring(0, 1);
+            this.btnMns.Tag = Constants.kOperators.Substring(1, 1);
+            this.btnMlt.Tag = Constants.kOperators.Substring(2, 1);
+            this.btnDiv.Tag = Constants.kOperators.Substring(3, 1);
             // The = button sends "\r", the first character of "\r=".
-            this.btnEq.Tag = "\r=".Substring(0, 1);
-            this.btnDel.Tag = "\b".Substring(0, 1);
-            this.btnCA.Tag = "C".Substring(0, 1);
-            this.btnInv.Tag = "I".Substring(0, 1);
-            this.btnRst.Tag = "R".Substring(0, 1);
+            this.btnEq.Tag = Constants.kEquals.Substring(0, 1);
+            this.btnDel.Tag = Constants.kDelete.Substring(0, 1);
+            this.btnCA.Tag = Constants.kClearAll.Substring(0, 1);
+            this.btnInv.Tag = Constants.kInvSign.Substring(0, 1);
+            this.btnRst.Tag = Constants.kReset.Substring(0, 1);
         }
 
         private void keypadWnd_Loaded(object sender, RoutedEventArgs e)
@@ -547,7 +546,7 @@ namespace MuxCalc
                 {
                     str = target.Text.Remove(len - 1, 1);
                 }
-                if (str == "-")
+                if (str == Constants.kNegativePrefix)
                 {
                     target.SetTextEx("");
                 }
@@ -609,7 +608,7 @@ namespace MuxCalc
         new public void AddPeriodToDisplay(String aStr)
         {
             var str = String.Copy(target.Text);
-            if (str.IndexOf(".") < 0)
+            if (str.IndexOf(Constants.kPeriod) < 0)
             {
                 str += aStr;
             }
@@ -625,7 +624,7 @@ namespace MuxCalc
                 {
                     str = target.Text.Remove(len - 1, 1);
                 }
-                if (str == "-")
+                if (str == Constants.kNegativePrefix)
                 {
                     target.SetTextEx("");
                 }

@@ -162,15 +162,15 @@ namespace MuxCalc
                         break;
 
                     case _ClearAllSysMenuID:
-                        ObeyCommand("C");
+                        ObeyCommand(Constants.kClearAll);
                         break;
 
                     case _ResetSysMenuID:
-                        ObeyCommand("R");
+                        ObeyCommand(Constants.kReset);
                         break;
 
                     case _InvertSysMenuID:
-                        ObeyCommand("I");
+                        ObeyCommand(Constants.kInvSign);
                         break;
 
                     default:
@@ -462,17 +462,17 @@ namespace MuxCalc
 
         private void clearAllMenuItem_Click(object sender, RoutedEventArgs e)
         {
-            ObeyCommand("C");
+            ObeyCommand(Constants.kClearAll);
         }
 
         private void resetMenuItem_Click(object sender, RoutedEventArgs e)
         {
-            ObeyCommand("R");
+            ObeyCommand(Constants.kReset);
         }
 
         private void invertMenuItem_Click(object sender, RoutedEventArgs e)
         {
-            ObeyCommand("I");
+            ObeyCommand(Constants.kInvSign);
         }
 
         private void copyOnCalcFieldMenuItem_Click(object sender, RoutedEventArgs e)

@@ -50,11 +50,11 @@ namespace MuxCalc
             // The three names must match the posting side's strings exactly, or the handlers never
             // run.
             NotificationCenter.NotificationCenterManager.Instance.AddObserver(
-                new NotificationCenter.NotificationCenterManager.NotificationDelegate(this.CalcPadDidTypedNotification), "CalcPadDidTypedNotification");
+                new NotificationCenter.NotificationCenterManager.NotificationDelegate(this.CalcPadDidTypedNotification), Constants.kCalcPadDidTypedNotification);
             NotificationCenter.NotificationCenterManager.Instance.AddObserver(
-                new NotificationCenter.NotificationCenterManager.NotificationDelegate(this.TableViewSelectionDidChangeNotificationEx), "TableViewSelectionDidChangeNotificationEx");
+                new NotificationCenter.NotificationCenterManager.NotificationDelegate(this.TableViewSelectionDidChangeNotificationEx), Constants.kTableViewSelectionDidChangeNotificationEx);
             NotificationCenter.NotificationCenterManager.Instance.AddObserver(
-                new NotificationCenter.NotificationCenterManager.NotificationDelegate(this.TableViewCellDidTouchNotification), "TableViewCellDidTouchNotification");
+                new NotificationCenter.NotificationCenterManager.NotificationDelegate(this.TableViewCellDidTouchNotification), Constants.kTableViewCellDidTouchNotification);
         }
 
         // Calc handles notify observer pattern.
@@ -240,7 +240,7 @@ namespace MuxCalc
             }
 
             NotificationCenter.Notification notification = new NotificationCenter.Notification(this, object1);
-            NotificationCenter.NotificationCenterManager.Instance.PostNotification("TableViewUpdateCellValueNotification", notification);
+            NotificationCenter.NotificationCenterManager.Instance.PostNotification(Constants.kTableViewUpdateCellValueNotification, notification);
         }
 
     };
@@ -367,7 +367,7 @@ namespace MuxCalc
             {
                 ((System.Windows.Media.Animation.Storyboard)Resources["FormFadeOut"]).Begin(this);
                 e.Cancel = true;
-                NotificationCenter.NotificationCenterManager.Instance.PostNotification("KeypadBecomeInvisibleNotification");
+                NotificationCenter.NotificationCenterManager.Instance.PostNotification(Constants.kKeypadBecomeInvisibleNotification);
             }
         }
         private void FormFadeOut_Completed(object sender, EventArgs e)
@@ -382,7 +382,7 @@ namespace MuxCalc
         {
             AdjustLocation(wnd);
             this.Show();
-            NotificationCenter.NotificationCenterManager.Instance.PostNotification("KeypadBecomeVisibleNotification");
+            NotificationCenter.NotificationCenterManager.Instance.PostNotification(Constants.kKeypadBecomeVisibleNotification);
         }
         /// <summary>
         /// Centres the keypad horizontally on wnd, 10 units below it. If its bottom would pass the
@@ -430,7 +430,7 @@ namespace MuxCalc
                     object1.Add("str", str);
 
                     NotificationCenter.Notification notification = new NotificationCenter.Notification(this, object1);
-                    NotificationCenter.NotificationCenterManager.Instance.PostNotification("CalcPadDidTypedNotification", notification);
+                    NotificationCenter.NotificationCenterManager.Instance.PostNotification(Constants.kCalcPadDidTypedNotification, notification);
                 }
             }
         }

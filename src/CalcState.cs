@@ -37,7 +37,7 @@ namespace MuxCalc
         public virtual void OnTypedReset(Calc calc, String str)
         {
             // The R key leaves the Calc untouched and only posts this notification.
-            NotificationCenter.NotificationCenterManager.Instance.PostNotification("SelectResetModeNotification");
+            NotificationCenter.NotificationCenterManager.Instance.PostNotification(Constants.kSelectResetModeNotification);
         }
     }
 }

@@ -60,8 +60,8 @@ namespace MuxCalc
 			Top = Properties.Settings.Default.mainWindow_top;
 
 			//- 通知受付
-			NotificationCenterManager.Instance.AddObserver(KeypadBecomeVisibleNotification, "KeypadBecomeVisibleNotification");
-			NotificationCenterManager.Instance.AddObserver(KeypadBecomeInvisibleNotification, "KeypadBecomeInvisibleNotification");
+			NotificationCenterManager.Instance.AddObserver(KeypadBecomeVisibleNotification, Constants.kKeypadBecomeVisibleNotification);
+			NotificationCenterManager.Instance.AddObserver(KeypadBecomeInvisibleNotification, Constants.kKeypadBecomeInvisibleNotification);
 
 			//- 仮想キーボードを開く
 			keypad = new KeypadWindow();
@@ -130,8 +130,8 @@ namespace MuxCalc
             listBox.DataContext = objectContainer.objects;
 
             //- 通知受付
-            NotificationCenterManager.Instance.AddObserver(TableViewUpdateCellValueNotification,  "TableViewUpdateCellValueNotification");
-            NotificationCenterManager.Instance.AddObserver(SelectResetModeNotification,  "SelectResetModeNotification");
+            NotificationCenterManager.Instance.AddObserver(TableViewUpdateCellValueNotification,  Constants.kTableViewUpdateCellValueNotification);
+            NotificationCenterManager.Instance.AddObserver(SelectResetModeNotification,  Constants.kSelectResetModeNotification);
 
             //- 読み込んだ時に最後に保存したインデックスを選択
             var index = objectContainer.index;
@@ -187,7 +187,7 @@ namespace MuxCalc
             dict.Add("str", str);
 
             var noti = new Notification(null, dict);
-            NotificationCenterManager.Instance.PostNotification("CalcPadDidTypedNotification", noti);
+            NotificationCenterManager.Instance.PostNotification(Constants.kCalcPadDidTypedNotification, noti);
         }
 
         // keyboard shortcuts
@@ -233,7 +233,7 @@ namespace MuxCalc
                 dict.Add("str", str);
 
                 var noti = new Notification(mainWindow, dict);
-                NotificationCenterManager.Instance.PostNotification("CalcPadDidTypedNotification", noti);
+                NotificationCenterManager.Instance.PostNotification(Constants.kCalcPadDidTypedNotification, noti);
 
                 e.Handled = true;
             }
@@ -338,7 +338,7 @@ namespace MuxCalc
                         			dict.Add("val", double.Parse(tb.Text, System.Globalization.CultureInfo.InvariantCulture));
                         						
                         			var noti = new Notification(this, dict);
-                        			NotificationCenterManager.Instance.PostNotification("TableViewCellDidTouchNotification", noti);
+                        			NotificationCenterManager.Instance.PostNotification(Constants.kTableViewCellDidTouchNotification, noti);
                         		}
                             }
                         }
@@ -424,7 +424,7 @@ namespace MuxCalc
                     dict.Add("val", objectContainer.Object());
 
                     var noti = new Notification(this, dict);
-                    NotificationCenterManager.Instance.PostNotification("TableViewSelectionDidChangeNotificationEx", noti);
+                    NotificationCenterManager.Instance.PostNotification(Constants.kTableViewSelectionDidChangeNotificationEx, noti);
                     
                     listBox.ScrollIntoView(listBox.Items[ listBox.SelectedIndex ]);
                 }catch(Exception){}

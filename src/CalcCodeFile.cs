@@ -149,7 +149,7 @@ namespace MuxCalc
                 if (notification.Message.GetType() == typeof(Dictionary<string, double>))
                 {
                     Dictionary<String, Double> object1 = (Dictionary<String, Double>)notification.Message;
-                    calcState.OnChangeValue(this, (Double)object1["val"]);
+                    calcState.OnChangeValue(this, object1["val"]);
                 }
             }
             catch(Exception)
@@ -166,7 +166,7 @@ namespace MuxCalc
                 if (notification.Message.GetType() == typeof(Dictionary<string, double>))
                 {
                     Dictionary<String, Double> object1 = (Dictionary<String, Double>)notification.Message;
-                    calcState.OnAddValue(this, (Double)object1["val"]);
+                    calcState.OnAddValue(this, object1["val"]);
                 }
             }
             catch(Exception)
@@ -443,7 +443,7 @@ namespace MuxCalc
         /// </summary>
         private void keypadWnd_KeyDown(object sender, KeyEventArgs e)
         {
-            Window wnd = (Window)System.Windows.Application.Current.MainWindow;
+            Window wnd = System.Windows.Application.Current.MainWindow;
             if(wnd.GetType() == typeof(MainWindow))
             {
                 ((MainWindow)wnd).Window_KeyDown(sender, e);

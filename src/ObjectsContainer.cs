@@ -111,8 +111,7 @@ namespace MuxCalc {
 				var product = ((AssemblyProductAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyProductAttribute), false)).Product;
 
 				path = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-				string t = path;
-				path = t+"\\"+company+"\\"+product;
+				path = path+"\\"+company+"\\"+product;
 				System.IO.Directory.CreateDirectory(path);
 				path = path + "\\" + filename;
 			} catch (Exception) {}

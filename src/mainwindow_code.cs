@@ -134,8 +134,7 @@ namespace MuxCalc
             NotificationCenterManager.Instance.AddObserver(SelectResetModeNotification,  Constants.kSelectResetModeNotification);
 
             //- 読み込んだ時に最後に保存したインデックスを選択
-            var index = objectContainer.index;
-            listBox.SelectedIndex = index;
+            listBox.SelectedIndex = objectContainer.index;
         }
 
 

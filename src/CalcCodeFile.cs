@@ -71,8 +71,8 @@ namespace MuxCalc
                 {
                     String anInputString;
 
-                    Dictionary<String, String> object1 = (Dictionary<String, String>)notification.Message;
-                    anInputString = object1["str"];
+                    Dictionary<String, String> dict = (Dictionary<String, String>)notification.Message;
+                    anInputString = dict["str"];
 
                     // A null or empty string counts as unknown; the null check short-circuits
                     // before Compare.
@@ -148,8 +148,8 @@ namespace MuxCalc
             {
                 if (notification.Message.GetType() == typeof(Dictionary<string, double>))
                 {
-                    Dictionary<String, Double> object1 = (Dictionary<String, Double>)notification.Message;
-                    calcState.OnChangeValue(this, object1["val"]);
+                    Dictionary<String, Double> dict = (Dictionary<String, Double>)notification.Message;
+                    calcState.OnChangeValue(this, dict["val"]);
                 }
             }
             catch(Exception)
@@ -165,8 +165,8 @@ namespace MuxCalc
             {
                 if (notification.Message.GetType() == typeof(Dictionary<string, double>))
                 {
-                    Dictionary<String, Double> object1 = (Dictionary<String, Double>)notification.Message;
-                    calcState.OnAddValue(this, object1["val"]);
+                    Dictionary<String, Double> dict = (Dictionary<String, Double>)notification.Message;
+                    calcState.OnAddValue(this, dict["val"]);
                 }
             }
             catch(Exception)
@@ -229,17 +229,17 @@ namespace MuxCalc
         {
             this.textFieldCtrl.UpdateDisplay(val);
 
-            Dictionary<String, Double> object1 = new Dictionary<String, Double>();
+            Dictionary<String, Double> dict = new Dictionary<String, Double>();
             try
             {
-                object1.Add("val", val);
+                dict.Add("val", val);
             }
             catch(Exception)
             {
 
             }
 
-            NotificationCenter.Notification notification = new NotificationCenter.Notification(this, object1);
+            NotificationCenter.Notification notification = new NotificationCenter.Notification(this, dict);
             NotificationCenter.NotificationCenterManager.Instance.PostNotification(Constants.kTableViewUpdateCellValueNotification, notification);
         }
 
@@ -426,10 +426,10 @@ namespace MuxCalc
                 {
                     var str = tagObj as String;
 
-                    Dictionary<String, String> object1 = new Dictionary<String, String>();
-                    object1.Add("str", str);
+                    Dictionary<String, String> dict = new Dictionary<String, String>();
+                    dict.Add("str", str);
 
-                    NotificationCenter.Notification notification = new NotificationCenter.Notification(this, object1);
+                    NotificationCenter.Notification notification = new NotificationCenter.Notification(this, dict);
                     NotificationCenter.NotificationCenterManager.Instance.PostNotification(Constants.kCalcPadDidTypedNotification, notification);
                 }
             }

@@ -223,10 +223,10 @@ namespace MuxCalc
             }
 
             //- WPFのキーイベントから通常のchar型へ
-            var f = GetCharFromKey(e.Key);
-            if (f != 0)
+            var ch = GetCharFromKey(e.Key);
+            if (ch != 0)
             {
-                var str = String.Format("{0}", f);
+                var str = String.Format("{0}", ch);
 
                 var dict = new Dictionary<string, string>();
                 dict.Add("str", str);
